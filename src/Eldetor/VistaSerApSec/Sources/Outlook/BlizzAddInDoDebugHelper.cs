@@ -1,0 +1,13 @@
+using System.Diagnostics;
+
+sealed class DebugLog
+{
+    public DebugLog()
+    {
+    }
+
+    [Conditional("DEBUG")]
+    public static void Trace(string title)
+    {
+    }
+}

@@ -1,0 +1,88 @@
+using System;
+using System.Globalization;
+using System.Threading;
+using Microsoft.Office.Interop.Outlook;
+using ElsaRa.JoinOnlineButton;
+
+internal sealed partial class ReminderWatcher
+{
+    private Thread searchThread;
+    private Application application;
+    private Helper helper;
+    private RemindersHookScope remindersScope;
+    private RemindersHook remindersHook;
+    private IntPtr reminderWindow = IntPtr.Zero;
+    private IntPtr defaultChild = IntPtr.Zero;
+
+    public ReminderWatcher(Application outlookApplication)
+    {
+        application = outlookApplication;
+    }
+
+    public void Initialize(CultureInfo culture)
+    {
+        helper = new Helper(culture, application.Version);
+        SubscribeToReminders();
+    }
+
+    private void AttachHooks()
+    {
+        defaultChild = Helper.FindDefaultChild(reminderWindow);
+        if (IntPtr.Zero == defaultChild)
+        {
+            return;
+        }
+
+        if (remindersScope == null)
+        {
+            remindersScope = RemindersHookScope.Attach(application, reminderWindow, defaultChild, helper);
+        }
+
+        if (remindersHook == null)
+        {
+            remindersHook = RemindersHook.Attach(application.Reminders, reminderWindow, defaultChild, helper);
+        }
+    }
+
+    private void OnReminderFire(Reminder reminder)
+    {
+        if (IntPtr.Zero != reminderWindow && searchThread != null)
+        {
+            searchThread.Join();
+            searchThread = null;
+        }
+
+        if (IntPtr.Zero == reminderWindow && searchThread == null)
+        {
+            ThreadStart search = () =>
+            {
+                for (int attempt = 0; attempt < 10; attempt++)
+                {
+                    Thread.Sleep(200);
+                    reminderWindow = Helper.EnumerateChildren(NativeWindow2.GetDesktopWindow(), new NativeWindow2.ChildEnumProc(MatchJoinWindow));
+                    if (IntPtr.Zero != reminderWindow)
+                    {
+                        break;
+                    }
+                }
+
+                if (IntPtr.Zero == reminderWindow)
+                {
+                    return;
+                }
+
+                AttachHooks();
+            };
+
+            searchThread = new Thread(search);
+            searchThread.Start();
+        }
+    }
+
+    private bool MatchJoinWindow(IntPtr window, out IntPtr found)
+    {
+        bool isJoinWindow = helper.IsJoinWindow(window);
+        found = isJoinWindow ? window : IntPtr.Zero;
+        return !isJoinWindow;
+    }
+}
