@@ -4,7 +4,7 @@ using Microsoft.Office.Interop.Outlook;
 internal sealed class AppointmentUserProperties
 {
     private const string CustomerPropDescription = "Blizz Description";
-    private const string CustomerPropJoinOnlineUrl = "Blizz Join Online Url";
+    public const string CustomerPropJoinOnlineUrl = "Blizz Join Online Url";
     private const string CustomerPropStart = "Blizz Start";
     private const string CustomerPropStop = "Blizz Stop";
     private const string CustomerPropJoinBeforeHost = "Blizz Enable attendees to join before host";

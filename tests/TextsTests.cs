@@ -1,0 +1,10 @@
+using Xunit;
+
+public sealed class TextsTests
+{
+    [Fact]
+    public void StringTableDecodesItsIds()
+    {
+        Assert.Equal("en", StringTable.Get(1367886347));
+    }
+}
