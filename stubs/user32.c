@@ -95,6 +95,9 @@ int ShowWindow(intptr_t hwnd, int command)
 
 int IsWindowVisible(intptr_t hwnd) { return find(hwnd) && find(hwnd)->visible; }
 
+/* Destroys a window: it and its children leave the desktop's tree. */
+int DestroyWindow(intptr_t hwnd) { return find(hwnd) ? (find(hwnd)->parent = 0, 1) : 0; }
+
 /* Ends a dialog: it is hidden, as Windows hides it before destroying it. */
 int EndDialog(intptr_t hwnd, intptr_t result) { return ShowWindow(hwnd, 0), find(hwnd) != 0; }
 
