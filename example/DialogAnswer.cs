@@ -15,8 +15,9 @@ static class DialogAnswer
             {
                 Thread.Sleep(100);
 
-                foreach (Form form in Application.OpenForms)
+                if (Application.OpenForms.Count > 0)
                 {
+                    Form form = Application.OpenForms[0];
                     form.BeginInvoke((Action)(() =>
                     {
                         foreach (Control control in form.Controls)

@@ -20,7 +20,7 @@ namespace Microsoft.Office.Interop.Outlook
 
     public sealed class Application
     {
-        public string Version { get; set; } = "16.0.0.0";
+        public string Version { get; } = "16.0.0.0";
         public Reminders Reminders { get; } = new Reminders();
         public Inspectors Inspectors { get; } = new Inspectors();
     }
@@ -48,7 +48,6 @@ namespace Microsoft.Office.Interop.Outlook
     {
         public Reminder(object item) { this.Item = item; }
         public object Item { get; }
-        public string Caption => (this.Item as AppointmentItem)?.Subject;
         public bool IsVisible { get; private set; }
         public void Dismiss() { this.IsVisible = false; }
 
