@@ -30,15 +30,15 @@ sealed class ReminderWindow : IDisposable
     {
         this.dialog = CreateWindowExW(0, "#32770", title, WsVisible, 0, 0, 400, 300, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero);
         IntPtr readingPane = CreateWindowExW(0, "rctrl_renwnd32", entryId, WsVisible, 0, 0, 400, 200, this.dialog, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero);
-        SetWindowLongPtrW(readingPane, 0, (IntPtr)1);
-        SetWindowLongPtrW(readingPane, 4, (IntPtr)entryId.Length);
+        SetWindowLongPtr(readingPane, 0, (IntPtr)1);
+        SetWindowLongPtr(readingPane, 4, (IntPtr)entryId.Length);
         this.button = CreateWindowExW(0, "Button", buttonCaption, WsVisible, 0, 250, 100, 25, this.dialog, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero);
         this.buttonProc = (hwnd, message, wParam, lParam) =>
         {
             this.buttonClicks += message == WmLButtonUp ? 1 : 0;
             return IntPtr.Zero;
         };
-        SetWindowLongPtrW(this.button, GwlWndProc, Marshal.GetFunctionPointerForDelegate(this.buttonProc));
+        SetWindowLongPtr(this.button, GwlWndProc, Marshal.GetFunctionPointerForDelegate(this.buttonProc));
     }
 
     public int GetButtonClicks() { return this.buttonClicks; }
@@ -57,7 +57,7 @@ sealed class ReminderWindow : IDisposable
     public bool WaitForHooks(int milliseconds)
     {
         IntPtr ownProc = Marshal.GetFunctionPointerForDelegate(this.buttonProc);
-        for (int waited = 0; GetWindowLongPtrW(this.button, GwlWndProc) == ownProc; waited += 50)
+        for (int waited = 0; GetWindowLongPtr(this.button, GwlWndProc) == ownProc; waited += 50)
         {
             if (waited >= milliseconds)
             {
@@ -74,6 +74,19 @@ sealed class ReminderWindow : IDisposable
 
     [DllImport("user32.dll", CharSet = CharSet.Unicode)]
     static extern IntPtr CreateWindowExW(uint exStyle, string className, string windowName, uint style, int x, int y, int width, int height, IntPtr parent, IntPtr menu, IntPtr instance, IntPtr param);
+
+    /// <summary>
+    /// Calls the window-long function of the process's width: a 32-bit user32 has no pointer-sized one.
+    /// </summary>
+    static IntPtr GetWindowLongPtr(IntPtr hwnd, int index) { return IntPtr.Size == 8 ? GetWindowLongPtrW(hwnd, index) : (IntPtr)GetWindowLongW(hwnd, index); }
+
+    static IntPtr SetWindowLongPtr(IntPtr hwnd, int index, IntPtr value) { return IntPtr.Size == 8 ? SetWindowLongPtrW(hwnd, index, value) : (IntPtr)SetWindowLongW(hwnd, index, (int)value); }
+
+    [DllImport("user32.dll")]
+    static extern int GetWindowLongW(IntPtr hwnd, int index);
+
+    [DllImport("user32.dll")]
+    static extern int SetWindowLongW(IntPtr hwnd, int index, int value);
 
     [DllImport("user32.dll")]
     static extern IntPtr GetWindowLongPtrW(IntPtr hwnd, int index);

@@ -46,7 +46,7 @@ internal sealed partial class ReminderWatcher
 
     private void OnReminderFire(Reminder reminder)
     {
-        if (IntPtr.Zero != reminderWindow && searchThread != null)
+        if (searchThread != null && (IntPtr.Zero != reminderWindow || !searchThread.IsAlive))
         {
             searchThread.Join();
             searchThread = null;

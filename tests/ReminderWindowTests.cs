@@ -58,12 +58,18 @@ public sealed class ReminderWindowTests
     }
 
     [Fact]
-    public void AWindowWhoseTitleDoesNotMatchIsLeftAlone()
+    public void AWindowWhoseTitleDoesNotMatchIsLeftAloneAndTheNextReminderSearchesAgain()
     {
         using (ReminderWindow window = new ReminderWindow("Calendar", "Join Online", this.appointment.EntryID))
         {
             this.application.Reminders.Fire(this.reminder);
             Assert.False(window.WaitForHooks(3000));
+        }
+
+        using (ReminderWindow window = new ReminderWindow("1 Reminder", "Join Online", this.appointment.EntryID))
+        {
+            this.application.Reminders.Fire(this.reminder);
+            Assert.True(window.WaitForHooks(5000));
         }
     }
 
