@@ -23,19 +23,19 @@ static class DialogAnswer
             {
                 Thread.Sleep(100);
 
-                bool answered = false;
                 if (boxThread != 0)
                 {
+                    bool answered = false;
                     EnumThreadWindows(boxThread, (hwnd, lParam) =>
                     {
                         answered = IsMessageBox(hwnd) && PostMessageW(hwnd, WmCommand, (IntPtr)(int)answer, IntPtr.Zero);
                         return !answered;
                     }, IntPtr.Zero);
-                }
 
-                if (answered)
-                {
-                    return;
+                    if (answered)
+                    {
+                        return;
+                    }
                 }
 
                 if (Application.OpenForms.Count > 0)
