@@ -1,11 +1,11 @@
 using System;
 using System.Reflection;
 
-sealed class ObjectValue : Value
+sealed class ValueTypeValue : Value
 {
     object m_value;
 
-    public ObjectValue(object value)
+    public ValueTypeValue(object value)
     {
         if (value != null && !(value is ValueType))
         {
@@ -30,17 +30,14 @@ sealed class ObjectValue : Value
         m_value = value;
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
     public override object ReadValue() { return GetValue(); }
 
-    [System.Runtime.CompilerServices.SpecialName]
     public override void WriteValue(
         object value)
     {
         SetValue(value);
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
     public override VariantType Kind() { return VariantType.ValueType; }
 
     public override Value CopyFrom(Value value)
@@ -52,7 +49,7 @@ sealed class ObjectValue : Value
             case VariantType.ValueType:
                 if (GetValue() != null)
                 {
-                    object source = ((ObjectValue)value).GetValue();
+                    object source = ((ValueTypeValue)value).GetValue();
                     Type targetType = GetValue().GetType();
 
                     if (source != null && !targetType.IsPrimitive && !targetType.IsEnum && targetType.IsAssignableFrom(source.GetType()))
@@ -71,12 +68,12 @@ sealed class ObjectValue : Value
                 }
                 else
                 {
-                    SetValue(((ObjectValue)value).GetValue());
+                    SetValue(((ValueTypeValue)value).GetValue());
                 }
                 break;
 
             case VariantType.Object:
-                SetValue(((ObjectValue2)value).GetObject());
+                SetValue(((ObjectValue)value).GetObject());
                 break;
 
             case VariantType.String:
@@ -90,7 +87,7 @@ sealed class ObjectValue : Value
 
     public override Value Clone()
     {
-        ObjectValue holder = new ObjectValue(m_value);
+        ValueTypeValue holder = new ValueTypeValue(m_value);
         holder.SetSourceType(GetSourceType());
         return holder;
     }
@@ -113,10 +110,8 @@ sealed class ArrayValue : Value
         m_value = value;
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
     public override object ReadValue() { return GetArray(); }
 
-    [System.Runtime.CompilerServices.SpecialName]
     public override void WriteValue(
         object value)
     {
@@ -132,7 +127,6 @@ sealed class ArrayValue : Value
         return holder;
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
     public override VariantType Kind() { return VariantType.Array; }
 
     public override Value CopyFrom(Value value)
@@ -146,7 +140,7 @@ sealed class ArrayValue : Value
                 break;
 
             case VariantType.Object:
-                SetArray((Array)((ObjectValue2)value).GetObject());
+                SetArray((Array)((ObjectValue)value).GetObject());
                 break;
 
             case VariantType.Boolean:
@@ -175,10 +169,8 @@ sealed class SingleValue : Value
         m_value = value;
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
     public override object ReadValue() { return GetSingle(); }
 
-    [System.Runtime.CompilerServices.SpecialName]
     public override void WriteValue(
         object value)
     {
@@ -194,7 +186,6 @@ sealed class SingleValue : Value
         return holder;
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
     public override VariantType Kind() { return VariantType.Single; }
 
     public override Value CopyFrom(Value value)
@@ -224,7 +215,7 @@ sealed class SingleValue : Value
                 break;
 
             case VariantType.SByte:
-                SetSingle(((UInt16Value)value).GetValue());
+                SetSingle(((SByteValue)value).GetValue());
                 break;
 
             case VariantType.UInt16:
@@ -232,11 +223,11 @@ sealed class SingleValue : Value
                 break;
 
             case VariantType.UInt32:
-                SetSingle((Single)((UInt32Value)value).GetValue());
+                SetSingle(((UInt32Value)value).GetValue());
                 break;
 
             case VariantType.UInt64:
-                SetSingle((Single)((UnsignedLongValue)value).GetUInt64());
+                SetSingle(((UnsignedLongValue)value).GetUInt64());
                 break;
 
             case VariantType.Double:
@@ -248,7 +239,7 @@ sealed class SingleValue : Value
                 break;
 
             case VariantType.Object:
-                SetSingle((Single)((ObjectValue2)value).GetObject());
+                SetSingle((Single)((ObjectValue)value).GetObject());
                 break;
 
             default:
@@ -276,10 +267,8 @@ sealed class UnsignedLongValue : Value
         m_value = value;
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
     public override object ReadValue() { return GetUInt64(); }
 
-    [System.Runtime.CompilerServices.SpecialName]
     public override void WriteValue(
         object value)
     {
@@ -325,7 +314,6 @@ sealed class UnsignedLongValue : Value
         return holder;
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
     public override VariantType Kind() { return VariantType.UInt64; }
 
     public override Value CopyFrom(Value value)
@@ -351,7 +339,7 @@ sealed class UnsignedLongValue : Value
                 break;
 
             case VariantType.SByte:
-                SetUInt64((UInt64)((UInt16Value)value).GetValue());
+                SetUInt64((UInt64)((SByteValue)value).GetValue());
                 break;
 
             case VariantType.UInt16:
@@ -375,15 +363,15 @@ sealed class UnsignedLongValue : Value
                 break;
 
             case VariantType.Object:
-                SetUInt64(Convert.ToUInt64(((ObjectValue2)value).GetObject()));
+                SetUInt64(Convert.ToUInt64(((ObjectValue)value).GetObject()));
                 break;
 
             case VariantType.IntPtr:
-                SetUInt64((UInt64)(Int64)(IntPtr)((IntPtrValue)value).GetValue());
+                SetUInt64((UInt64)(Int64)((IntPtrValue)value).GetValue());
                 break;
 
             case VariantType.UIntPtr:
-                SetUInt64((UInt64)(UIntPtr)((UIntPtrValue)value).GetValue());
+                SetUInt64((UInt64)((UIntPtrValue)value).GetValue());
                 break;
 
             case VariantType.Single:
@@ -428,10 +416,8 @@ sealed class ByteValue : Value
         return holder;
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
     public override object ReadValue() { return GetByte(); }
 
-    [System.Runtime.CompilerServices.SpecialName]
     public override void WriteValue(
         object value)
     {
@@ -486,7 +472,6 @@ sealed class ByteValue : Value
         SetByte(Convert.ToByte(value));
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
     public override VariantType Kind() { return VariantType.Byte; }
 
     public override Value CopyFrom(Value value)
@@ -516,7 +501,7 @@ sealed class ByteValue : Value
                 break;
 
             case VariantType.SByte:
-                SetByte((Byte)((UInt16Value)value).GetValue());
+                SetByte((Byte)((SByteValue)value).GetValue());
                 break;
 
             case VariantType.Enum:
@@ -532,11 +517,11 @@ sealed class ByteValue : Value
                 break;
 
             case VariantType.IntPtr:
-                SetByte((Byte)(Int32)(IntPtr)((IntPtrValue)value).GetValue());
+                SetByte((Byte)(Int32)((IntPtrValue)value).GetValue());
                 break;
 
             case VariantType.UIntPtr:
-                SetByte((Byte)(UInt32)(UIntPtr)((UIntPtrValue)value).GetValue());
+                SetByte((Byte)(UInt32)((UIntPtrValue)value).GetValue());
                 break;
 
             case VariantType.UInt16:
@@ -552,7 +537,7 @@ sealed class ByteValue : Value
                 break;
 
             case VariantType.Object:
-                SetByte(Convert.ToByte(((ObjectValue2)value).GetObject()));
+                SetByte(Convert.ToByte(((ObjectValue)value).GetObject()));
                 break;
 
             default:

@@ -74,6 +74,5 @@ sealed class Descriptor : ElementBase
         secondaryIndex = value;
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
     public override DeclarationKind GetKind() { return DeclarationKind.Field; }
 }

@@ -40,7 +40,7 @@ sealed class Int64Value : ScalarValue<Int64>
 /// <summary>
 /// Holds a value of the SByte kind.
 /// </summary>
-sealed class UInt16Value : ScalarValue<SByte>
+sealed class SByteValue : ScalarValue<SByte>
 {
     public override VariantType Kind() { return VariantType.SByte; }
 }
@@ -70,7 +70,7 @@ sealed class UIntPtrValue : ScalarValue<UIntPtr>
     public override VariantType Kind() { return VariantType.UIntPtr; }
 }
 
-sealed class ObjectValue2 : Value
+sealed class ObjectValue : Value
 {
     object m_value;
 

@@ -17,7 +17,7 @@ public sealed class ValueTests
         int32.SetSourceType(typeof(int));
         Int16Value int16 = new Int16Value();
         int16.SetValue(-2);
-        UInt16Value signedByte = new UInt16Value();
+        SByteValue signedByte = new SByteValue();
         signedByte.SetValue(-1);
         EnumValue enumeration = new EnumValue();
         enumeration.SetEnum(DayOfWeek.Friday);
@@ -34,17 +34,17 @@ public sealed class ValueTests
     public void CopyFromRefusesAKindThatItsSwitchDoesNotName()
     {
         Assert.Throws<ArgumentOutOfRangeException>(() => new ArrayValue().CopyFrom(new BooleanValue()));
-        Assert.Throws<ArgumentOutOfRangeException>(() => new SingleValue().CopyFrom(new ObjectValue(1)));
+        Assert.Throws<ArgumentOutOfRangeException>(() => new SingleValue().CopyFrom(new ValueTypeValue(1)));
     }
 
     [Fact]
-    public void ObjectValueRefusesAReferenceTypeAndCopiesTheFieldsOfAStructIntoItsOwn()
+    public void ValueTypeValueRefusesAReferenceTypeAndCopiesTheFieldsOfAStructIntoItsOwn()
     {
-        Assert.Throws<ArgumentException>(() => new ObjectValue("text"));
+        Assert.Throws<ArgumentException>(() => new ValueTypeValue("text"));
 
-        ObjectValue target = new ObjectValue(new Pair());
+        ValueTypeValue target = new ValueTypeValue(new Pair());
         object box = target.GetValue();
-        target.CopyFrom(new ObjectValue(new Pair { Number = 7, Name = "seven" }));
+        target.CopyFrom(new ValueTypeValue(new Pair { Number = 7, Name = "seven" }));
 
         Assert.Same(box, target.GetValue());
         Assert.Equal(7, ((Pair)box).Number);
