@@ -59,7 +59,7 @@ internal sealed partial class ReminderWatcher
                 for (int attempt = 0; attempt < 10; attempt++)
                 {
                     Thread.Sleep(200);
-                    reminderWindow = Helper.EnumerateChildren(NativeWindow2.GetDesktopWindow(), new NativeWindow2.ChildEnumProc(MatchJoinWindow));
+                    reminderWindow = Helper.EnumerateChildren(NativeMethods.GetDesktopWindow(), new NativeMethods.ChildEnumProc(MatchJoinWindow));
                     if (IntPtr.Zero != reminderWindow)
                     {
                         break;

@@ -13,7 +13,7 @@ sealed class RemindersHook
 
     public bool isActive;
 
-    NativeWindow2.WindowProc windowProc;
+    NativeMethods.WindowProc windowProc;
 
     Helper helper;
 
@@ -45,8 +45,8 @@ sealed class RemindersHook
 
     void Subclass()
     {
-        this.windowProc = new NativeWindow2.WindowProc(this.WindowProcedure);
-        this.previousWindowProc = NativeWindow2.SetWindowProc(this.buttonHandle, GwlWndProc, this.windowProc);
+        this.windowProc = new NativeMethods.WindowProc(this.WindowProcedure);
+        this.previousWindowProc = NativeMethods.SetWindowProc(this.buttonHandle, GwlWndProc, this.windowProc);
     }
 
     IntPtr WindowProcedure(IntPtr hWnd, uint message, IntPtr wParam, IntPtr lParam)
@@ -58,12 +58,12 @@ sealed class RemindersHook
             if (reminder != null && reminder.IsActive())
             {
                 this.ResetReminder(reminder);
-                NativeWindow2.EndDialog(this.windowHandle, IntPtr.Zero);
+                NativeMethods.EndDialog(this.windowHandle, IntPtr.Zero);
                 return IntPtr.Zero;
             }
         }
 
-        return NativeWindow2.CallWindowProc(this.previousWindowProc, hWnd, message, wParam, lParam);
+        return NativeMethods.CallWindowProc(this.previousWindowProc, hWnd, message, wParam, lParam);
     }
 
     void ResetReminder(AppointmentReminder reminder)

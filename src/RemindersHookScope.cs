@@ -13,7 +13,7 @@ sealed class RemindersHookScope : IDisposable
 
     const uint WmSetCursor = 32u;
 
-    NativeWindow2.WindowProc windowProc;
+    NativeMethods.WindowProc windowProc;
 
     IntPtr windowHandle;
 
@@ -47,9 +47,9 @@ sealed class RemindersHookScope : IDisposable
 
     void Subclass()
     {
-        this.windowProc = new NativeWindow2.WindowProc((hWnd, message, wParam, lParam) =>
+        this.windowProc = new NativeMethods.WindowProc((hWnd, message, wParam, lParam) =>
         {
-            IntPtr result = NativeWindow2.CallWindowProc(this.previousWindowProc, hWnd, message, wParam, lParam);
+            IntPtr result = NativeMethods.CallWindowProc(this.previousWindowProc, hWnd, message, wParam, lParam);
 
             if (message == WmActivate || message == WmSetCursor)
             {
@@ -64,7 +64,7 @@ sealed class RemindersHookScope : IDisposable
             return result;
         });
 
-        this.previousWindowProc = NativeWindow2.SetWindowProc(this.windowHandle, GwlWndProc, this.windowProc);
+        this.previousWindowProc = NativeMethods.SetWindowProc(this.windowHandle, GwlWndProc, this.windowProc);
     }
 
     public void Dispose()

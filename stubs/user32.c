@@ -1,5 +1,5 @@
 /* Stand-in for Windows' user32 where Windows is absent: windows kept in memory (class name, text, parent,
-   visibility, the two extra DWORDs, the window procedure), with the functions that the add-in's NativeWindow2
+   visibility, the two extra DWORDs, the window procedure), with the functions that the add-in's NativeMethods
    calls and the few that a host needs to make and drive windows. Texts are UTF-16, as with the W functions. */
 #include <stdint.h>
 

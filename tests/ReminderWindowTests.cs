@@ -82,7 +82,7 @@ public sealed class ReminderWindowTests
         using (ReminderWindow window = new ReminderWindow(title, caption, this.appointment.EntryID))
         {
             Helper helper = new Helper(new CultureInfo(culture), outlookVersion);
-            IntPtr dialog = Helper.EnumerateChildren(NativeWindow2.GetDesktopWindow(), (IntPtr hwnd, out IntPtr found) =>
+            IntPtr dialog = Helper.EnumerateChildren(NativeMethods.GetDesktopWindow(), (IntPtr hwnd, out IntPtr found) =>
             {
                 found = helper.IsJoinWindow(hwnd) ? hwnd : IntPtr.Zero;
                 return found == IntPtr.Zero;

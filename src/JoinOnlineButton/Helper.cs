@@ -86,20 +86,20 @@ namespace ElsaRa.JoinOnlineButton
 
         private static string GetCurrentItemEntryId(IntPtr hwnd)
         {
-            if (IntPtr.Zero == hwnd || NativeWindow2.WindowClassNames.wnd_class != NativeWindow2.GetClassName(hwnd))
+            if (IntPtr.Zero == hwnd || NativeMethods.WindowClassNames.ReadingPane != NativeMethods.GetClassName(hwnd))
             {
                 return null;
             }
-            if (NativeWindow2.GetWindowDwordA(hwnd) != 1)
+            if (NativeMethods.GetItemShownFlag(hwnd) != 1)
             {
                 return null;
             }
-            int num = NativeWindow2.GetWindowDwordB(hwnd);
+            int num = NativeMethods.GetEntryIdLength(hwnd);
             if (num < 0)
             {
                 return null;
             }
-            return NativeWindow2.GetWindowText(hwnd, num);
+            return NativeMethods.GetWindowText(hwnd, num);
         }
 
         public bool IsJoinWindow(IntPtr hwnd)
@@ -109,10 +109,10 @@ namespace ElsaRa.JoinOnlineButton
 
         public static bool MatchesWindow(IntPtr hwnd, string regexpr)
         {
-            string value = NativeWindow2.GetClassName(hwnd);
-            string windowText = NativeWindow2.GetWindowText(hwnd);
+            string value = NativeMethods.GetClassName(hwnd);
+            string windowText = NativeMethods.GetWindowText(hwnd);
             Regex regex = new Regex(regexpr, RegexOptions.IgnoreCase);
-            return value == NativeWindow2.WindowClassNames.wnd_class_O2003 && !string.Empty.Equals(windowText) && regex.IsMatch(windowText);
+            return value == NativeMethods.WindowClassNames.Dialog && !string.Empty.Equals(windowText) && regex.IsMatch(windowText);
         }
 
         public IntPtr ResolveHandle(IntPtr hwndParent)
@@ -137,28 +137,28 @@ namespace ElsaRa.JoinOnlineButton
         }
         public static IntPtr FindChildByText(IntPtr hwndParent, string cyberioInspectorCaption)
         {
-            var delegator = new NativeWindow2.ChildEnumProc(delegate(IntPtr subwindow, out IntPtr result)
+            var delegator = new NativeMethods.ChildEnumProc(delegate(IntPtr subwindow, out IntPtr result)
             {
-                string windowText = NativeWindow2.GetWindowText(subwindow);
+                string windowText = NativeMethods.GetWindowText(subwindow);
                 result = (windowText == cyberioInspectorCaption) ? subwindow : IntPtr.Zero;
                 return result == IntPtr.Zero;
             });
             return EnumerateChildren(hwndParent, delegator);
         }
-        public static IntPtr EnumerateChildren(IntPtr hwnd, NativeWindow2.ChildEnumProc d)
+        public static IntPtr EnumerateChildren(IntPtr hwnd, NativeMethods.ChildEnumProc d)
         {
             IntPtr zero = IntPtr.Zero;
-            NativeWindow2.EnumAllChildWindow(hwnd, d, out zero);
+            NativeMethods.EnumAllChildWindow(hwnd, d, out zero);
             return zero;
         }
 
         public static IntPtr FindDefaultChild(IntPtr hwndParent)
         {
-            var delegator = new NativeWindow2.ChildEnumProc(delegate(IntPtr subwindow, out IntPtr result)
+            var delegator = new NativeMethods.ChildEnumProc(delegate(IntPtr subwindow, out IntPtr result)
             {
-                bool isO2013ReadingPane = NativeWindow2.WindowClassNames.wnd_class == NativeWindow2.GetClassName(subwindow);
-                result = isO2013ReadingPane ? subwindow : IntPtr.Zero;
-                return !isO2013ReadingPane;
+                bool isReadingPane = NativeMethods.WindowClassNames.ReadingPane == NativeMethods.GetClassName(subwindow);
+                result = isReadingPane ? subwindow : IntPtr.Zero;
+                return !isReadingPane;
             });
             return EnumerateChildren(hwndParent, delegator);
         }
@@ -167,12 +167,12 @@ namespace ElsaRa.JoinOnlineButton
         {
             if (state)
             {
-                NativeWindow2.ShowWindow(hwnd, NativeWindow2.ShowWindowCommand.Restore);
-                NativeWindow2.ShowWindow(hwnd, NativeWindow2.ShowWindowCommand.ShowNormal);
+                NativeMethods.ShowWindow(hwnd, NativeMethods.ShowWindowCommand.Restore);
+                NativeMethods.ShowWindow(hwnd, NativeMethods.ShowWindowCommand.ShowNormal);
             }
             else
             {
-                NativeWindow2.ShowWindow(hwnd, NativeWindow2.ShowWindowCommand.Hide);
+                NativeMethods.ShowWindow(hwnd, NativeMethods.ShowWindowCommand.Hide);
             }
         }
     }

@@ -5,7 +5,7 @@ using System.Text;
 /// <summary>
 /// Calls the user32 functions that find Outlook's reminder window and subclass it and its join button.
 /// </summary>
-static class NativeWindow2
+static class NativeMethods
 {
     const string User32 = "user32.dll";
 
@@ -35,12 +35,12 @@ static class NativeWindow2
         /// <summary>
         /// The reading pane that holds the current item.
         /// </summary>
-        public const string wnd_class = "rctrl_renwnd32";
+        public const string ReadingPane = "rctrl_renwnd32";
 
         /// <summary>
         /// The reminder dialog.
         /// </summary>
-        public const string wnd_class_O2003 = "#32770";
+        public const string Dialog = "#32770";
     }
 
     public static string GetClassName(IntPtr hwnd)
@@ -65,7 +65,7 @@ static class NativeWindow2
     /// <summary>
     /// Gets the window's first extra DWORD: 1 when an item is shown.
     /// </summary>
-    public static int GetWindowDwordA(IntPtr hwnd)
+    public static int GetItemShownFlag(IntPtr hwnd)
     {
         return GetWindowLongW(hwnd, 0);
     }
@@ -73,7 +73,7 @@ static class NativeWindow2
     /// <summary>
     /// Gets the window's second extra DWORD: the length of the text that holds the shown item's EntryID.
     /// </summary>
-    public static int GetWindowDwordB(IntPtr hwnd)
+    public static int GetEntryIdLength(IntPtr hwnd)
     {
         return GetWindowLongW(hwnd, 4);
     }
