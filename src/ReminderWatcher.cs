@@ -59,7 +59,7 @@ internal sealed partial class ReminderWatcher
                 for (int attempt = 0; attempt < 10; attempt++)
                 {
                     Thread.Sleep(200);
-                    reminderWindow = Helper.EnumerateChildren(NativeMethods.GetDesktopWindow(), new NativeMethods.ChildEnumProc(MatchJoinWindow));
+                    reminderWindow = Helper.EnumerateChildren(NativeMethods.GetDesktopWindow(), new NativeMethods.ChildEnumProc(MatchReminderWindow));
                     if (IntPtr.Zero != reminderWindow)
                     {
                         break;
@@ -79,10 +79,10 @@ internal sealed partial class ReminderWatcher
         }
     }
 
-    private bool MatchJoinWindow(IntPtr window, out IntPtr found)
+    private bool MatchReminderWindow(IntPtr window, out IntPtr found)
     {
-        bool isJoinWindow = helper.IsJoinWindow(window);
-        found = isJoinWindow ? window : IntPtr.Zero;
-        return !isJoinWindow;
+        bool isReminderWindow = helper.IsReminderWindow(window);
+        found = isReminderWindow ? window : IntPtr.Zero;
+        return !isReminderWindow;
     }
 }

@@ -33,7 +33,7 @@ sealed class RemindersHook
         this.windowHandle = windowHandle;
         this.ownerHandle = ownerHandle;
         this.helper = helper;
-        this.buttonHandle = this.helper.FindBySecondaryText(this.windowHandle);
+        this.buttonHandle = this.helper.FindJoinButton(this.windowHandle);
     }
 
     public static RemindersHook Attach(Microsoft.Office.Interop.Outlook.Reminders reminders, IntPtr windowHandle, IntPtr ownerHandle, Helper helper)

@@ -35,7 +35,7 @@ sealed class RemindersHookScope : IDisposable
         this.windowHandle = windowHandle;
         this.ownerHandle = ownerHandle;
         this.helper = helper;
-        this.buttonHandle = this.helper.ResolveHandle(windowHandle);
+        this.buttonHandle = this.helper.ResolveJoinButton(windowHandle);
     }
 
     public static RemindersHookScope Attach(Microsoft.Office.Interop.Outlook.Application application, IntPtr windowHandle, IntPtr ownerHandle, Helper helper)

@@ -84,12 +84,12 @@ public sealed class ReminderWindowTests
             Helper helper = new Helper(new CultureInfo(culture), outlookVersion);
             IntPtr dialog = Helper.EnumerateChildren(NativeMethods.GetDesktopWindow(), (IntPtr hwnd, out IntPtr found) =>
             {
-                found = helper.IsJoinWindow(hwnd) ? hwnd : IntPtr.Zero;
+                found = helper.IsReminderWindow(hwnd) ? hwnd : IntPtr.Zero;
                 return found == IntPtr.Zero;
             });
 
             Assert.NotEqual(IntPtr.Zero, dialog);
-            Assert.NotEqual(IntPtr.Zero, helper.FindBySecondaryText(dialog));
+            Assert.NotEqual(IntPtr.Zero, helper.FindJoinButton(dialog));
         }
     }
 }

@@ -9,16 +9,16 @@ namespace ElsaRa.JoinOnlineButton
     internal sealed class Helper
     {
         private JoinLabels labels;
-        private IntPtr customInspectorHandle = IntPtr.Zero;
+        private IntPtr joinButtonHandle = IntPtr.Zero;
 
         struct JoinLabels
         {
-            public string CyberioMeetingBodyRegularExpression;
-            public string SecondaryText;
-            public JoinLabels(string regExp, string inspectorCaption)
+            public string ReminderTitleExpression;
+            public string JoinButtonCaption;
+            public JoinLabels(string titleExpression, string joinButtonCaption)
             {
-                this.CyberioMeetingBodyRegularExpression = regExp;
-                this.SecondaryText = inspectorCaption;
+                this.ReminderTitleExpression = titleExpression;
+                this.JoinButtonCaption = joinButtonCaption;
             }
         }
 
@@ -29,14 +29,14 @@ namespace ElsaRa.JoinOnlineButton
 
             Dictionary<string, JoinLabels> lang = new Dictionary<string, JoinLabels>
             {
-                { "en", new JoinLabels(JoinOnline_AddIn_Resources.CyberioMeetingBodyRegularExpressionForEnglish, JoinOnline_AddIn_Resources.CyberioMessageInspectorCaptionForEnglish) },
-                { "de", new JoinLabels(JoinOnline_AddIn_Resources.CyberioMeetingBodyRegularExpressionForGerman, JoinOnline_AddIn_Resources.CyberioMessageInspectorCaptionForGerman) },
-                { "es", new JoinLabels(JoinOnline_AddIn_Resources.CyberioMeetingBodyRegularExpressionForSpanish, JoinOnline_AddIn_Resources.CyberioMessageInspectorCaptionForSpanish) },
-                { "fr", new JoinLabels(JoinOnline_AddIn_Resources.CyberioMeetingBodyRegularExpressionForFrench, JoinOnline_AddIn_Resources.CyberioMessageInspectorCaptionForFrench) },
-                { "it", new JoinLabels(JoinOnline_AddIn_Resources.CyberioMeetingBodyRegularExpressionForItalian, JoinOnline_AddIn_Resources.CyberioMessageInspectorCaptionForItalian) },
-                { "pt", new JoinLabels(JoinOnline_AddIn_Resources.CyberioMeetingBodyRegularExpressionForPortuguese, isO2010? JoinOnline_AddIn_Resources.CyberioMessageInspectorCaptionForO2010Portuguese: JoinOnline_AddIn_Resources.CyberioMessageInspectorCaptionForPortuguese) },
-                { "pt-br", new JoinLabels(JoinOnline_AddIn_Resources.CyberioMeetingBodyRegularExpressionForBrazilianPortuguese, isO2010 ? JoinOnline_AddIn_Resources.CyberioMessageInspectorCaptionForO2010BrazilianPortuguese : JoinOnline_AddIn_Resources.CyberioMessageInspectorCaptionForBrazilianPortuguese) },
-                { "ru", new JoinLabels(JoinOnline_AddIn_Resources.CyberioMeetingBodyRegularExpressionForRussian, JoinOnline_AddIn_Resources.CyberioMessageInspectorCaptionForRussian) }
+                { "en", new JoinLabels(JoinOnline_AddIn_Resources.ReminderTitleExpressionForEnglish, JoinOnline_AddIn_Resources.JoinButtonCaptionForEnglish) },
+                { "de", new JoinLabels(JoinOnline_AddIn_Resources.ReminderTitleExpressionForGerman, JoinOnline_AddIn_Resources.JoinButtonCaptionForGerman) },
+                { "es", new JoinLabels(JoinOnline_AddIn_Resources.ReminderTitleExpressionForSpanish, JoinOnline_AddIn_Resources.JoinButtonCaptionForSpanish) },
+                { "fr", new JoinLabels(JoinOnline_AddIn_Resources.ReminderTitleExpressionForFrench, JoinOnline_AddIn_Resources.JoinButtonCaptionForFrench) },
+                { "it", new JoinLabels(JoinOnline_AddIn_Resources.ReminderTitleExpressionForItalian, JoinOnline_AddIn_Resources.JoinButtonCaptionForItalian) },
+                { "pt", new JoinLabels(JoinOnline_AddIn_Resources.ReminderTitleExpressionForPortuguese, isO2010? JoinOnline_AddIn_Resources.JoinButtonCaptionForO2010Portuguese: JoinOnline_AddIn_Resources.JoinButtonCaptionForPortuguese) },
+                { "pt-br", new JoinLabels(JoinOnline_AddIn_Resources.ReminderTitleExpressionForBrazilianPortuguese, isO2010 ? JoinOnline_AddIn_Resources.JoinButtonCaptionForO2010BrazilianPortuguese : JoinOnline_AddIn_Resources.JoinButtonCaptionForBrazilianPortuguese) },
+                { "ru", new JoinLabels(JoinOnline_AddIn_Resources.ReminderTitleExpressionForRussian, JoinOnline_AddIn_Resources.JoinButtonCaptionForRussian) }
             };
             lang.Add("sr", lang["pt-br"]);
 
@@ -47,27 +47,27 @@ namespace ElsaRa.JoinOnlineButton
             }
             else
             {
-                cultureName = ci.TwoLetterISOLanguageName.ToString();
+                cultureName = ci.TwoLetterISOLanguageName;
                 if (lang.ContainsKey(cultureName))
                     this.labels = lang[cultureName];
                 else
                     this.labels = lang["en"];
             }
         }
-        private string CyberioMeetingBodyRegularExpression
+        private string ReminderTitleExpression
         {
             get
             {
-                return this.labels.CyberioMeetingBodyRegularExpression;
+                return this.labels.ReminderTitleExpression;
             }
         }
 
-        private string CyberioInspectorCaption
+        private string JoinButtonCaption
         {
-            get { return this.labels.SecondaryText; }
+            get { return this.labels.JoinButtonCaption; }
         }
 
-        public static AppointmentReminder FindReminder(Reminders ar, IntPtr hwnd)
+        public static AppointmentReminder FindReminder(Reminders reminders, IntPtr hwnd)
         {
             string currentItemEntryId = GetCurrentItemEntryId(hwnd);
             if (currentItemEntryId == null)
@@ -76,7 +76,7 @@ namespace ElsaRa.JoinOnlineButton
             }
             try
             {
-                return new AppointmentReminder(ar[currentItemEntryId]);
+                return new AppointmentReminder(reminders[currentItemEntryId]);
             }
             catch
             {
@@ -94,62 +94,62 @@ namespace ElsaRa.JoinOnlineButton
             {
                 return null;
             }
-            int num = NativeMethods.GetEntryIdLength(hwnd);
-            if (num < 0)
+            int length = NativeMethods.GetEntryIdLength(hwnd);
+            if (length < 0)
             {
                 return null;
             }
-            return NativeMethods.GetWindowText(hwnd, num);
+            return NativeMethods.GetWindowText(hwnd, length);
         }
 
-        public bool IsJoinWindow(IntPtr hwnd)
+        public bool IsReminderWindow(IntPtr hwnd)
         {
-            return MatchesWindow(hwnd, CyberioMeetingBodyRegularExpression);
+            return MatchesWindow(hwnd, ReminderTitleExpression);
         }
 
         public static bool MatchesWindow(IntPtr hwnd, string regexpr)
         {
-            string value = NativeMethods.GetClassName(hwnd);
+            string className = NativeMethods.GetClassName(hwnd);
             string windowText = NativeMethods.GetWindowText(hwnd);
             Regex regex = new Regex(regexpr, RegexOptions.IgnoreCase);
-            return value == NativeMethods.WindowClassNames.Dialog && !string.Empty.Equals(windowText) && regex.IsMatch(windowText);
+            return className == NativeMethods.WindowClassNames.Dialog && !string.Empty.Equals(windowText) && regex.IsMatch(windowText);
         }
 
-        public IntPtr ResolveHandle(IntPtr hwndParent)
+        public IntPtr ResolveJoinButton(IntPtr hwndParent)
         {
-            if (IntPtr.Zero != this.customInspectorHandle)
+            if (IntPtr.Zero != this.joinButtonHandle)
             {
                 DiagnosticLog.Write("Using Cached Cyberio Inspector");
-                return this.customInspectorHandle;
+                return this.joinButtonHandle;
             }
-            this.customInspectorHandle = FindBySecondaryText(hwndParent);
-            if (IntPtr.Zero != this.customInspectorHandle)
+            this.joinButtonHandle = FindJoinButton(hwndParent);
+            if (IntPtr.Zero != this.joinButtonHandle)
             {
                 DiagnosticLog.Write("Found cyberio inspector.");
-                return this.customInspectorHandle;
+                return this.joinButtonHandle;
             }
-            return this.customInspectorHandle;
+            return this.joinButtonHandle;
         }
 
-        public IntPtr FindBySecondaryText(IntPtr hwndParent)
+        public IntPtr FindJoinButton(IntPtr hwndParent)
         {
-            return FindChildByText(hwndParent, CyberioInspectorCaption);
+            return FindChildByText(hwndParent, JoinButtonCaption);
         }
-        public static IntPtr FindChildByText(IntPtr hwndParent, string cyberioInspectorCaption)
+        public static IntPtr FindChildByText(IntPtr hwndParent, string caption)
         {
             var delegator = new NativeMethods.ChildEnumProc(delegate(IntPtr subwindow, out IntPtr result)
             {
                 string windowText = NativeMethods.GetWindowText(subwindow);
-                result = (windowText == cyberioInspectorCaption) ? subwindow : IntPtr.Zero;
+                result = (windowText == caption) ? subwindow : IntPtr.Zero;
                 return result == IntPtr.Zero;
             });
             return EnumerateChildren(hwndParent, delegator);
         }
         public static IntPtr EnumerateChildren(IntPtr hwnd, NativeMethods.ChildEnumProc d)
         {
-            IntPtr zero = IntPtr.Zero;
-            NativeMethods.EnumAllChildWindow(hwnd, d, out zero);
-            return zero;
+            IntPtr found;
+            NativeMethods.EnumAllChildWindow(hwnd, d, out found);
+            return found;
         }
 
         public static IntPtr FindDefaultChild(IntPtr hwndParent)

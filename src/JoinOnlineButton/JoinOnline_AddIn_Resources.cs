@@ -6,24 +6,24 @@ namespace ElsaRa.JoinOnlineButton
     /// </summary>
     internal static class JoinOnline_AddIn_Resources
     {
-        public const string CyberioMeetingBodyRegularExpressionForEnglish = @"^\d+ Reminders?$";
-        public const string CyberioMeetingBodyRegularExpressionForGerman = @"^\d+ Erinnerung(en)?$";
-        public const string CyberioMeetingBodyRegularExpressionForSpanish = @"^\d+ avisos?$";
-        public const string CyberioMeetingBodyRegularExpressionForFrench = @"^\d+ rappels?$";
-        public const string CyberioMeetingBodyRegularExpressionForItalian = @"^\d+ promemoria$";
-        public const string CyberioMeetingBodyRegularExpressionForPortuguese = @"^\d+ Lembretes?$";
-        public const string CyberioMeetingBodyRegularExpressionForBrazilianPortuguese = @"^\d+ Lembretes?$";
-        public const string CyberioMeetingBodyRegularExpressionForRussian = @"^\d+ напоминани(е|я|й)$";
+        public const string ReminderTitleExpressionForEnglish = @"^\d+ Reminders?$";
+        public const string ReminderTitleExpressionForGerman = @"^\d+ Erinnerung(en)?$";
+        public const string ReminderTitleExpressionForSpanish = @"^\d+ avisos?$";
+        public const string ReminderTitleExpressionForFrench = @"^\d+ rappels?$";
+        public const string ReminderTitleExpressionForItalian = @"^\d+ promemoria$";
+        public const string ReminderTitleExpressionForPortuguese = @"^\d+ Lembretes?$";
+        public const string ReminderTitleExpressionForBrazilianPortuguese = @"^\d+ Lembretes?$";
+        public const string ReminderTitleExpressionForRussian = @"^\d+ напоминани(е|я|й)$";
 
-        public const string CyberioMessageInspectorCaptionForEnglish = "Join Online";
-        public const string CyberioMessageInspectorCaptionForGerman = "Online teilnehmen";
-        public const string CyberioMessageInspectorCaptionForSpanish = "Unirse en línea";
-        public const string CyberioMessageInspectorCaptionForFrench = "Participer en ligne";
-        public const string CyberioMessageInspectorCaptionForItalian = "Partecipa online";
-        public const string CyberioMessageInspectorCaptionForPortuguese = "Participar Online";
-        public const string CyberioMessageInspectorCaptionForO2010Portuguese = "Participar na Reunião Online";
-        public const string CyberioMessageInspectorCaptionForBrazilianPortuguese = "Ingressar Online";
-        public const string CyberioMessageInspectorCaptionForO2010BrazilianPortuguese = "Participar Online";
-        public const string CyberioMessageInspectorCaptionForRussian = "Присоединиться по сети";
+        public const string JoinButtonCaptionForEnglish = "Join Online";
+        public const string JoinButtonCaptionForGerman = "Online teilnehmen";
+        public const string JoinButtonCaptionForSpanish = "Unirse en línea";
+        public const string JoinButtonCaptionForFrench = "Participer en ligne";
+        public const string JoinButtonCaptionForItalian = "Partecipa online";
+        public const string JoinButtonCaptionForPortuguese = "Participar Online";
+        public const string JoinButtonCaptionForO2010Portuguese = "Participar na Reunião Online";
+        public const string JoinButtonCaptionForBrazilianPortuguese = "Ingressar Online";
+        public const string JoinButtonCaptionForO2010BrazilianPortuguese = "Participar Online";
+        public const string JoinButtonCaptionForRussian = "Присоединиться по сети";
     }
 }
