@@ -25,7 +25,7 @@ sealed class AccountProvider
     /// <returns>
     /// The Blizz account object.
     /// </returns>
-    public IBlizzAccount GetAccount2()
+    public IBlizzAccount GetAccount()
     {
         try
         {

@@ -22,7 +22,7 @@ sealed partial class MeetingItem
         this.properties.Appointment.Open -= this.OnItemOpen;
         this.properties.Appointment.Write -= this.OnItemWrite;
 
-        appointmentManagerMediator.Remove(OutlookItemHelper.GetEntryId(this.properties.Appointment));
+        registeredItems.Remove(OutlookItemHelper.GetEntryId(this.properties.Appointment));
     }
 
     /// <summary>

@@ -13,7 +13,7 @@ sealed partial class MeetingItem
 
     const int OperationAborted = -2147467260;
 
-    static readonly Dictionary<string, MeetingItem> appointmentManagerMediator = new Dictionary<string, MeetingItem>();
+    static readonly Dictionary<string, MeetingItem> registeredItems = new Dictionary<string, MeetingItem>();
 
     readonly MeetingScheduler scheduler;
 
@@ -95,12 +95,12 @@ sealed partial class MeetingItem
     /// <param name="scheduler">The associated meeting scheduler.</param>
     public static void Register(Microsoft.Office.Interop.Outlook.AppointmentItem itemToRegister, MeetingScheduler scheduler)
     {
-        var localIsValid = itemToRegister != null;
-        var localIsOccurrence = localIsValid && itemToRegister.RecurrenceState == Microsoft.Office.Interop.Outlook.OlRecurrenceState.olApptOccurrence;
+        var isValid = itemToRegister != null;
+        var isOccurrence = isValid && itemToRegister.RecurrenceState == Microsoft.Office.Interop.Outlook.OlRecurrenceState.olApptOccurrence;
 
-        DiagnosticLog.WriteVerbose(StringTable.Get(1367883995), new object[] { localIsValid, localIsOccurrence });
+        DiagnosticLog.WriteVerbose(StringTable.Get(1367883995), new object[] { isValid, isOccurrence });
 
-        if (!localIsValid || localIsOccurrence)
+        if (!isValid || isOccurrence)
         {
             return;
         }
@@ -109,12 +109,12 @@ sealed partial class MeetingItem
 
         DiagnosticLog.WriteVerbose(StringTable.Get(1367883798), new object[] { entryId });
 
-        if (!appointmentManagerMediator.ContainsKey(entryId))
+        if (!registeredItems.ContainsKey(entryId))
         {
-            appointmentManagerMediator.Add(entryId, new MeetingItem(itemToRegister, scheduler));
+            registeredItems.Add(entryId, new MeetingItem(itemToRegister, scheduler));
         }
 
-        DiagnosticLog.WriteFormat(StringTable.Get(1367883830), new object[] { appointmentManagerMediator.Count });
+        DiagnosticLog.WriteFormat(StringTable.Get(1367883830), new object[] { registeredItems.Count });
     }
 
     /// <summary>
@@ -126,22 +126,22 @@ sealed partial class MeetingItem
     {
         string entryId = OutlookItemHelper.GetEntryId(item);
 
-        if (!appointmentManagerMediator.ContainsKey(entryId))
+        if (!registeredItems.ContainsKey(entryId))
         {
             return null;
         }
 
-        return appointmentManagerMediator[entryId];
+        return registeredItems[entryId];
     }
 
     string ReplaceMeetingPlaceholders(string text)
     {
-        string meetingId = this.properties.GetIdentifier().Replace(StringTable.Get(1367883852), string.Empty);
+        string meetingId = this.properties.GetJoinOnlineUrl().Replace(StringTable.Get(1367883852), string.Empty);
         string meetingUrl = this.scheduler.GetText(BlizzTextResourceID.BlizzTextResourceIDMeetingURLPrefix) + meetingId;
 
         return text
             .Replace(StringTable.Get(1367883860), StringTable.Get(1367883869))
-            .Replace(StringTable.Get(1367883877), this.properties.GetIdentifier())
+            .Replace(StringTable.Get(1367883877), this.properties.GetJoinOnlineUrl())
             .Replace(StringTable.Get(1367883895), meetingUrl)
             .Replace(StringTable.Get(1367884165), string.Empty)
             .Replace(StringTable.Get(1367884194), this.properties.Appointment.Session.CurrentUser.Name)
@@ -159,7 +159,7 @@ sealed partial class MeetingItem
     {
         DiagnosticLog.WriteError(StringTable.Get(1367884286), null);
 
-        var messageBoxResult = DialogHost.ShowMessage(string.Format(LocalizedText.GetText(StringTable.Get(1367884068)), (object)this.properties.GetIdentifier()), System.Windows.Forms.MessageBoxButtons.YesNo);
+        var messageBoxResult = DialogHost.ShowMessage(string.Format(LocalizedText.GetText(StringTable.Get(1367884068)), this.properties.GetJoinOnlineUrl()), System.Windows.Forms.MessageBoxButtons.YesNo);
 
         if (messageBoxResult != System.Windows.Forms.DialogResult.Yes) return;
 
@@ -182,7 +182,7 @@ sealed partial class MeetingItem
     bool IsMeetingChanged()
     {
         return !this.GetDirty()
-            && (string.CompareOrdinal(this.properties.GetLabel(), this.GetMeeting().Subject) != 0
+            && (string.CompareOrdinal(this.properties.GetDescription(), this.GetMeeting().Subject) != 0
                 || DateTime.Compare(this.properties.GetStartTime(), this.GetMeeting().StartTimeUtc) != 0
                 || DateTime.Compare(this.properties.GetEndTime(), this.GetMeeting().EndTimeUtc) != 0);
     }
@@ -226,10 +226,10 @@ sealed partial class MeetingItem
 
     public void SaveSnapshot()
     {
-        this.properties.SetLabel(this.properties.Appointment.Subject);
+        this.properties.SetDescription(this.properties.Appointment.Subject);
         this.properties.SetStartTime(this.properties.Appointment.StartUTC);
         this.properties.SetEndTime(this.properties.Appointment.EndUTC);
-        this.properties.SetIsEnabled(this.properties.Appointment.IsRecurring);
+        this.properties.SetJoinBeforeHost(this.properties.Appointment.IsRecurring);
     }
 
     void OnItemOpen(ref bool cancel)

@@ -44,22 +44,22 @@ internal sealed class AppointmentUserProperties
         return Appointment.UserProperties[propertyName].Value;
     }
 
-    public string GetIdentifier()
+    public string GetJoinOnlineUrl()
     {
         return (string)GetAppointmentProperty(CustomerPropJoinOnlineUrl);
     }
 
-    public void SetIdentifier(string joinOnlineUrl)
+    public void SetJoinOnlineUrl(string joinOnlineUrl)
     {
         SetAppointmentProperty(CustomerPropJoinOnlineUrl, joinOnlineUrl);
     }
 
-    public string GetLabel()
+    public string GetDescription()
     {
         return (string)GetAppointmentProperty(CustomerPropDescription);
     }
 
-    public void SetLabel(string description)
+    public void SetDescription(string description)
     {
         SetAppointmentProperty(CustomerPropDescription, description);
     }
@@ -84,12 +84,12 @@ internal sealed class AppointmentUserProperties
         SetAppointmentProperty(CustomerPropStop, stop);
     }
 
-    public bool GetIsEnabled()
+    public bool GetJoinBeforeHost()
     {
         return (bool)GetAppointmentProperty(CustomerPropJoinBeforeHost);
     }
 
-    public void SetIsEnabled(bool joinBeforeHost)
+    public void SetJoinBeforeHost(bool joinBeforeHost)
     {
         SetAppointmentProperty(CustomerPropJoinBeforeHost, joinBeforeHost);
     }
@@ -112,7 +112,7 @@ internal sealed class MeetingScheduler
         // Create local scheduled meeting
         DiagnosticLog.Write("Creating BlizzScheduledMeeting ...");
 
-        Blizz.IBlizzScheduledMeeting2 meeting = blizzUser.GetAccount2().CreateScheduledMeeting();
+        Blizz.IBlizzScheduledMeeting2 meeting = blizzUser.GetAccount().CreateScheduledMeeting();
 
         meeting.Subject = "My new Blizz meeting";
 
@@ -128,7 +128,7 @@ internal sealed class MeetingScheduler
 
         foreach(Blizz.IBlizzScheduledMeeting2 currentMeeting in blizzScheduledMeetingList)
         {
-            if (appt.GetIdentifier().Equals(currentMeeting.Address.Value))
+            if (appt.GetJoinOnlineUrl().Equals(currentMeeting.Address.Value))
             {
                 return currentMeeting;
             }
@@ -160,7 +160,7 @@ internal sealed class MeetingScheduler
 
     private void CreateBlizzScheduledMeetingList()
     {
-        blizzScheduledMeetingList = blizzUser.GetAccount2().CreateScheduledMeetingList();
+        blizzScheduledMeetingList = blizzUser.GetAccount().CreateScheduledMeetingList();
     }
 
     public static void CommitMeeting(MeetingItem meetingInfo)

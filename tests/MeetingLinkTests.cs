@@ -27,7 +27,7 @@ public sealed class MeetingLinkTests
         this.meeting = this.scheduler.CreateMeeting();
         this.appointment = new Outlook.AppointmentItem { Subject = this.meeting.Subject, StartUTC = this.meeting.StartTimeUtc, EndUTC = this.meeting.EndTimeUtc };
         this.properties = new AppointmentUserProperties(this.appointment);
-        this.properties.SetIdentifier(this.meeting.Address.Value);
+        this.properties.SetJoinOnlineUrl(this.meeting.Address.Value);
     }
 
     [Fact]
@@ -52,7 +52,7 @@ public sealed class MeetingLinkTests
         Assert.Equal(this.appointment.StartUTC, this.meeting.StartTimeUtc);
         Assert.Equal(this.appointment.EndUTC, this.meeting.EndTimeUtc);
         Assert.True(this.meeting.SaveForReUse);
-        Assert.Equal(this.appointment.Subject, this.properties.GetLabel());
+        Assert.Equal(this.appointment.Subject, this.properties.GetDescription());
         Assert.Equal(this.appointment.EndUTC, this.properties.GetEndTime());
 
         this.appointment.Subject = string.Empty;
@@ -83,7 +83,7 @@ public sealed class MeetingLinkTests
         this.appointment.Save();
 
         Assert.True(this.appointment.Saved);
-        Assert.Equal(string.Empty, this.properties.GetLabel());
+        Assert.Equal(string.Empty, this.properties.GetDescription());
     }
 
     [Theory]
