@@ -12,7 +12,7 @@ internal sealed partial class ReminderWatcher
     private RemindersHookScope remindersScope;
     private RemindersHook remindersHook;
     private IntPtr reminderWindow = IntPtr.Zero;
-    private IntPtr defaultChild = IntPtr.Zero;
+    private IntPtr readingPane = IntPtr.Zero;
 
     public ReminderWatcher(Application outlookApplication)
     {
@@ -27,20 +27,20 @@ internal sealed partial class ReminderWatcher
 
     private void AttachHooks()
     {
-        defaultChild = Helper.FindDefaultChild(reminderWindow);
-        if (IntPtr.Zero == defaultChild)
+        readingPane = Helper.FindReadingPane(reminderWindow);
+        if (IntPtr.Zero == readingPane)
         {
             return;
         }
 
         if (remindersScope == null)
         {
-            remindersScope = RemindersHookScope.Attach(application, reminderWindow, defaultChild, helper);
+            remindersScope = RemindersHookScope.Attach(application, reminderWindow, readingPane, helper);
         }
 
         if (remindersHook == null)
         {
-            remindersHook = RemindersHook.Attach(application.Reminders, reminderWindow, defaultChild, helper);
+            remindersHook = RemindersHook.Attach(application.Reminders, reminderWindow, readingPane, helper);
         }
     }
 

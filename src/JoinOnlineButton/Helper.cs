@@ -152,7 +152,7 @@ namespace ElsaRa.JoinOnlineButton
             return found;
         }
 
-        public static IntPtr FindDefaultChild(IntPtr hwndParent)
+        public static IntPtr FindReadingPane(IntPtr hwndParent)
         {
             var delegator = new NativeMethods.ChildEnumProc(delegate(IntPtr subwindow, out IntPtr result)
             {
